@@ -53,3 +53,50 @@ public struct GameTypeInfo
 		this.scoreLimit		= typeScoreLimit;
 	}
 }
+
+public enum GameType { FFA, TDM }
+
+public enum Team { GOOD, BAD }
+
+public enum NetworkSyncType { AUTHORITATIVE, NON_AUTHORITATIVE }
+
+public enum NetworkGameType { NORMAL, ZOMBIE }
+
+public enum CharacterSkinType { GOOD, BAD }
+
+public enum CameraMode { ANGLED_LOOK, ANGLED, TOP_DOWN_LOOK, TOP_DOWN }
+
+public delegate void ArmoryMenuButtonDelegate (ArmoryMenuButton button);
+public delegate void ArmoryButtonEnabledDelegate (ArmoryMenuItemButton button);
+public delegate void ToggleButtonChangedDelegate (int newIndex);
+public delegate void GrenadeThrowDelegate (UnityEngine.Vector3 screenPosition, bool tapped);
+public delegate void LoadoutSelectDelegate ();
+public delegate void ConfirmDelegate ();
+public delegate void NoticeWindowDecisionHandler (bool confirmed);
+
+public class ArmoryButtonData
+{
+	public string title;
+	public bool owned;
+}
+
+public class EventNotificationData
+{
+	public string eventName;
+	public int eventNumber;
+}
+
+public struct GunParams
+{
+	public string gun;
+	public string[] addons;
+}
+
+public struct ClientInputCommand
+{
+	public int commandID;
+	public UnityEngine.Vector3 moveDirection;
+	public UnityEngine.Vector3 aimDirection;
+	public bool firing;
+	public float time;
+}

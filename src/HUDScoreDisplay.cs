@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class HUDScoreDisplay : MonoBehaviour
+{
+	public SpriteText text;
+
+	public void ReceiveUpdatedScores (string shortScores)
+	{
+		text.Text = shortScores;
+	}
+}
