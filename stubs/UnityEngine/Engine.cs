@@ -48,7 +48,6 @@ namespace UnityEngine
 		internal static void Attach(GameObject go, Component c)
 		{
 			c.gameObject = go;
-			c.name = go.name;
 			go.components.Add(c);
 		}
 
