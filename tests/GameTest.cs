@@ -7,9 +7,7 @@ using Xunit;
 /// loopback port (one for the whole run; every boot is a new player).</summary>
 public abstract class GameTest
 {
-	static readonly object started = StartServer();
-
-	static object StartServer()
+	static GameTest()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -17,7 +15,6 @@ public abstract class GameTest
 		probe.Stop();
 		DataServer.Start(port);
 		Globals.DATA_SERVER_ADDRESS_ROOT = "http://localhost:" + port + "/";
-		return port;
 	}
 
 	protected static void Boot(string scene)

@@ -107,8 +107,8 @@ public class DataServer
 				return player.points + "\n" + string.Join(",", player.owned) + "\n" + string.Join(",", shop);
 			case "purchaseItem":
 				string item = form.GetValueOrDefault("item", "");
-				if (!prices.ContainsKey(item)) return "unknownItem";
 				if (player.owned.Contains(item)) return "alreadyOwn";
+				if (!prices.ContainsKey(item)) return "unknownItem";
 				if (player.points < prices[item]) return "cannotAfford";
 				player.points -= prices[item];
 				player.owned.Add(item);
