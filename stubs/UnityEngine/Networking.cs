@@ -60,6 +60,7 @@ namespace UnityEngine
 		{
 			isServer = isClient = false;
 			player = new NetworkPlayer(0);
+			lastPlayer = 0;
 			connections.Clear();
 			sent.Clear();
 		}
