@@ -93,7 +93,7 @@ public static class Host
 		return true;
 	}
 
-	/// <summary>The loaded level, whether the server runs, then every visible label and bar.</summary>
+	/// <summary>The loaded level, whether the server runs, then every visible label, bar and spawned character.</summary>
 	public static string Show()
 	{
 		List<string> lines = new List<string>();
@@ -105,6 +105,8 @@ public static class Host
 			if (entry != null) lines.Add(go.name + ": " + entry.text.Text + (entry.locked ? " (locked)" : "") + (entry.button.Value ? " (selected)" : ""));
 			SpriteText text = go.GetComponent<SpriteText>();
 			if (text != null && text.Text != "" && (go.transform.parent == null || go.transform.parent.GetComponent<LoadoutSubmenuButton>() == null)) lines.Add(go.name + ": " + text.Text.Replace("\n", " | "));
+			CharacterBase character = go.GetComponent<CharacterBase>();
+			if (character != null && character.spawned) lines.Add(go.name + ": " + character.characterName + " spawned at " + character.transform.position);
 			UIProgressBar bar = go.GetComponent<UIProgressBar>();
 			if (bar != null) lines.Add(go.name + ": " + bar.Value.ToString("0.00", CultureInfo.InvariantCulture));
 		}

@@ -409,11 +409,7 @@ public static class Scenes
 
 
 		SpawnPoints<SpawnManager>("spawnManager");
-		if (zombies)
-		{
-			SpawnPoints<ZombieSpawnManager>("zombieSpawnManager");
-			Add<TestZombieGame>("zombieGame", null);
-		}
+		if (zombies) SpawnPoints<ZombieSpawnManager>("zombieSpawnManager");
 		Add<GameNotificationDisplay>("notifications", null).text = Label("notificationText", null, "");
 
 		// The HUD comes first: its Start makes the menus that the client's Start shows.
@@ -422,6 +418,8 @@ public static class Scenes
 		client.cameraController = Camera.main.gameObject.AddComponent<CameraController>();
 		client.scoreboardText = Label("scoreboard", client.transform, "");
 		client.flashOverlay = Label("flashOverlay", client.transform, "FLASH").gameObject;
+		// The zombies come after the players are listed, which the client's Start does.
+		if (zombies) Add<TestZombieGame>("zombieGame", null);
 		HUDPauseMenu pause = Add<HUDPauseMenu>("hostPauseMenu", null);
 		pause.panel = pause.gameObject.AddComponent<UIBistateInteractivePanel>();
 		pause.resumeButton = Button("hostResumeButton", pause.transform);
