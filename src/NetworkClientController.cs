@@ -25,7 +25,6 @@ public class NetworkClientController : MonoBehaviour
 	void Awake ()
 	{
 		instance = this;
-		uid = 0;
 	}
 
 	void OnDestroy ()

@@ -21,6 +21,7 @@ public abstract class GameTest
 	{
 		Host.Boot(scene);
 		StoreKitBinding.paid = false;
+		OpenClikPlugin.hidden = false;
 	}
 
 	/// <summary>Runs host commands; fails on a command the host cannot carry out.</summary>

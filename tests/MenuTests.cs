@@ -33,7 +33,6 @@ public class MenuTests : GameTest
 	public void BotMatchLoadsTheMapWithoutTheMasterServer()
 	{
 		Boot("MainMenu");
-		MasterServer.registered.Clear();
 		Do("tap botMapButton", "tap createBotGameButton", "wait 1");
 		Assert.StartsWith("level: Docks (server running)", Show());
 		Assert.True(MultiplayerGameManager.instance.botMatch);

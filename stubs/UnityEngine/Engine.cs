@@ -42,6 +42,7 @@ namespace UnityEngine
 			Time.time = 0; Time.timeScale = 1;
 			Input.touches.Clear();
 			PlayerPrefs.values.Clear();
+			MasterServer.registered.Clear();
 			Network.Reset();
 		}
 

@@ -127,7 +127,6 @@ namespace UnityEngine
 	public class NetworkView : Behaviour
 	{
 		public NetworkViewID viewID;
-		public Dictionary<NetworkPlayer, bool> scope = new Dictionary<NetworkPlayer, bool>();
 
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
@@ -142,6 +141,7 @@ namespace UnityEngine
 			else Network.sent.Add(new SentRPC { view = this, name = name, target = target, args = args });
 		}
 
-		public void SetScope(NetworkPlayer player, bool relevant) { scope[player] = relevant; }
+		/// <summary>Every player here is in scope of every view.</summary>
+		public void SetScope(NetworkPlayer player, bool relevant) { }
 	}
 }

@@ -66,8 +66,6 @@ namespace UnityEngine
 		public bool active = true;
 		public Transform transform;
 
-		public GameObject() : this("GameObject") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
