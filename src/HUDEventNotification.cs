@@ -41,12 +41,12 @@ public class HUDEventNotification : MonoBehaviour {
 		scaleInProps = new Hashtable();
 		scaleInProps.Add("scale", Vector3.one);
 		scaleInProps.Add("easetype", iTween.EaseType.easeOutExpo);
-		scaleInProps.Add("time", transitionOutTime);
+		scaleInProps.Add("time", transitionInTime);
 		
 		fadeInProps = new Hashtable();
 		fadeInProps.Add("alpha", 1.0f);
 		fadeInProps.Add("easetype", iTween.EaseType.easeOutExpo);
-		fadeInProps.Add("time", transitionOutTime);
+		fadeInProps.Add("time", transitionInTime);
 		
 		fadeOutProps = new Hashtable();
 		fadeOutProps.Add("alpha", 0.0f);

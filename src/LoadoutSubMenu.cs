@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void LoadoutItemSelectedDelegate (LoadoutSubmenuButton button);
-
 /// <summary>
 /// A list of LoadoutSubmenuButtons, one per value; the one enabled is the selected item.
 /// </summary>
@@ -10,7 +8,7 @@ public class LoadoutSubMenu : MonoBehaviour
 {
 	public GameObject buttonPrefab;
 	public Transform buttonContainer;
-	public LoadoutItemSelectedDelegate itemSelectedDelegate;
+	public SubmenuButtonEnabledDelegate itemSelectedDelegate;
 	public LoadoutSubmenuButton selectedItem;
 
 	protected List<LoadoutSubmenuButton> buttons = new List<LoadoutSubmenuButton>();
