@@ -32,6 +32,7 @@ public abstract class GameTest
 		{
 			output = Host.Do(line);
 			Assert.False(output.StartsWith("nothing") || output.StartsWith("unknown") || output.StartsWith("no keyboard"), output);
+			Assert.DoesNotContain(Debug.log, l => l.Contains("Exception"));
 		}
 		return output;
 	}

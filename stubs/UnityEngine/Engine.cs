@@ -43,6 +43,7 @@ namespace UnityEngine
 			Input.touches.Clear();
 			PlayerPrefs.values.Clear();
 			MasterServer.registered.Clear();
+			Debug.log.Clear();
 			Network.Reset();
 		}
 
