@@ -23,15 +23,14 @@ public static class Host
 	public static string Do(string line)
 	{
 		string[] words = line.Trim().Split(' ');
-		float x = words.Length > 3 ? float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture) : 0;
-		float y = words.Length > 3 ? float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture) : 0;
+		Func<int, float> at = i => float.Parse(words[i], CultureInfo.InvariantCulture);
 		switch (words[0])
 		{
 			case "tap": return Input(words[1], POINTER_INFO.INPUT_EVENT.TAP, Vector3.zero);
-			case "drag": return Input(words[1], POINTER_INFO.INPUT_EVENT.DRAG, new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture), 0));
-			case "release": return Input(words[1], POINTER_INFO.INPUT_EVENT.RELEASE, new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture), 0));
+			case "drag": return Input(words[1], POINTER_INFO.INPUT_EVENT.DRAG, new Vector3(at(2), at(3), 0));
+			case "release": return Input(words[1], POINTER_INFO.INPUT_EVENT.RELEASE, new Vector3(at(2), at(3), 0));
 			case "touch":
-				UnityEngine.Input.SetTouch(int.Parse(words[1]), (TouchPhase)Enum.Parse(typeof(TouchPhase), words[2], true), x, y);
+				UnityEngine.Input.SetTouch(int.Parse(words[1]), (TouchPhase)Enum.Parse(typeof(TouchPhase), words[2], true), at(3), at(4));
 				Engine.Step(FRAME);
 				return "";
 			case "type":
@@ -39,7 +38,7 @@ public static class Host
 				Engine.Step(FRAME);
 				return "";
 			case "wait":
-				Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+				Engine.Run(at(1));
 				return "";
 			case "show": return Show();
 			case "": return "";
