@@ -92,7 +92,7 @@ public static class Host
 		return true;
 	}
 
-	/// <summary>The loaded level, whether the server runs, then every visible label, bar and spawned character.</summary>
+	/// <summary>The loaded level, whether the server runs, then every visible panel, label, bar and spawned character.</summary>
 	public static string Show()
 	{
 		List<string> lines = new List<string>();
@@ -100,6 +100,7 @@ public static class Host
 		foreach (GameObject go in Engine.objects.ToArray())
 		{
 			if (!Visible(go)) continue;
+			if (go.GetComponent<UIPanel>() != null) lines.Add("panel: " + go.name);
 			LoadoutSubmenuButton entry = go.GetComponent<LoadoutSubmenuButton>();
 			if (entry != null) lines.Add(go.name + ": " + entry.text.Text + (entry.locked ? " (locked)" : "") + (entry.button.Value ? " (selected)" : ""));
 			SpriteText text = go.GetComponent<SpriteText>();

@@ -147,6 +147,7 @@ public static class Scenes
 		joystick.joystick = Make("grenadeKnob", joystick.transform);
 		joystick.bg = Make("grenadeBackground", joystick.transform);
 		joystick.bg.AddComponent<Collider>().size = new Vector3(100, 100, 1);
+		Label("grenadeButtonLabel", joystick.bg.transform, "GRENADE");
 		joystick.radius = 50;
 		joystick.deadzone = 0.1f;
 		return joystick;
