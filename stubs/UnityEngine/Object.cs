@@ -26,8 +26,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
-			GameObject copy = Engine.Clone(source);
+			GameObject copy = Engine.Clone(GameObjectOf(original));
 			if (original is Component) return copy.GetComponent(original.GetType());
 			return copy;
 		}
@@ -35,7 +34,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object copy = Instantiate(original);
-			GameObject go = copy is Component ? ((Component)copy).gameObject : (GameObject)copy;
+			GameObject go = GameObjectOf(copy);
 			go.transform.position = position;
 			go.transform.rotation = rotation;
 			return copy;
@@ -50,11 +49,13 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object obj)
 		{
-			GameObject go = obj is Component ? ((Component)obj).gameObject : (GameObject)obj;
-			go.keep = true;
+			GameObjectOf(obj).keep = true;
 		}
 
 		public override string ToString() { return name; }
+
+		/// <summary>The GameObject itself, or the one a component sits on.</summary>
+		static GameObject GameObjectOf(Object obj) { return obj is Component ? ((Component)obj).gameObject : (GameObject)obj; }
 	}
 
 	public class GameObject : Object
