@@ -32,7 +32,8 @@ public static class Scenes
 				g.displayName = Display(grenade);
 				g.description = "A " + Display(grenade) + ".";
 				g.HUDRepresentationPrefab = Icon("grenadeIcon", g.displayName, false);
-				g.hudPrefab = JoystickPrefab();
+				g.hudPrefab = Joystick("grenadeButton", "GRENADE", null);
+				g.flash = grenade == "Flashbang";
 				items.Add(g.gameObject);
 			}
 			submenuButtonPrefab = SubmenuButtonPrefab();
@@ -43,7 +44,9 @@ public static class Scenes
 			receiverPrefab.AddComponent<NetworkView>();
 			receiverPrefab.AddComponent<NetworkClientReceiver>();
 			botPrefab = Add<NetworkBotController>("botController", null).gameObject;
+			zombiePrefab.GetComponent<CharacterBase>().team = Team.BAD;
 			zombieBotPrefab = Add<NetworkBotController>("zombieBotController", null).gameObject;
+			zombieBotPrefab.GetComponent<NetworkBotController>().zombie = true;
 			inGameMenusPrefab = InGameMenusPrefab();
 			return null;
 		});
@@ -127,6 +130,9 @@ public static class Scenes
 		// A clip that is not full, so a reload shows.
 		gun.currentAmmo = gun.clipSize - 5;
 		gun.totalAmmo = gun.clipSize * 3;
+		gun.damage = 5 + 2 * index;
+		gun.range = 15 + 2 * index;
+		gun.rateOfFire = 4;
 		return gun.gameObject;
 	}
 
@@ -141,13 +147,13 @@ public static class Scenes
 		return item.gameObject;
 	}
 
-	static Joystick3D JoystickPrefab()
+	static Joystick3D Joystick(string name, string label, Transform parent)
 	{
-		Joystick3D joystick = Add<Joystick3D>("grenadeButton", null);
-		joystick.joystick = Make("grenadeKnob", joystick.transform);
-		joystick.bg = Make("grenadeBackground", joystick.transform);
+		Joystick3D joystick = Add<Joystick3D>(name, parent);
+		joystick.joystick = Make(name + "Knob", joystick.transform);
+		joystick.bg = Make(name + "Background", joystick.transform);
 		joystick.bg.AddComponent<Collider>().size = new Vector3(100, 100, 1);
-		Label("grenadeButtonLabel", joystick.bg.transform, "GRENADE");
+		Label(name + "Label", joystick.bg.transform, label);
 		joystick.radius = 50;
 		joystick.deadzone = 0.1f;
 		return joystick;
@@ -272,6 +278,7 @@ public static class Scenes
 		Label("pauseTitle", menus.pausePanel.transform, "PAUSED");
 		menus.resumeButton = Button("resumeButton", menus.pausePanel.transform);
 		menus.leaveButton = Button("leaveButton", menus.pausePanel.transform);
+		menus.scoreboardText = Label("scoreboard", menus.pausePanel.transform, "");
 		menus.spawnPanel = Add<UIPanel>("spawnPanel", panels);
 		Label("spawnTitle", menus.spawnPanel.transform, "YOU DIED");
 		menus.spawnButton = Button("spawnButton", menus.spawnPanel.transform);
@@ -368,12 +375,17 @@ public static class Scenes
 		hud.radar = Add<HUDRadar>("radar", g);
 		hud.grenadeButtonContainer = Make("grenadeContainer", g).transform;
 		hud.grenadeButtonContainer.localPosition = new Vector3(380, -220, 0);
+		hud.moveStick = Joystick("moveStick", "MOVE", g);
+		hud.moveStick.transform.localPosition = new Vector3(-300, -200, 0);
+		hud.aimStick = Joystick("aimStick", "AIM", g);
+		hud.aimStick.transform.localPosition = new Vector3(200, -200, 0);
 		hud.captureIndicator = Add<HUDCaptureIndicator>("captureIndicator", g);
 		hud.captureIndicator.bar = Add<UIProgressBar>("captureBar", hud.captureIndicator.transform);
 		hud.captureIndicator.gameObject.SetActiveRecursively(false);
 		hud.scoreDisplay = Add<HUDScoreDisplay>("scoreDisplay", g);
 		hud.scoreDisplay.text = Label("scoreText", hud.scoreDisplay.transform, "");
 		hud.survivalScore = Add<HUDSurvivalScoreCounter>("survivalScore", g);
+		hud.survivalScore.text = Label("survivalScoreText", hud.survivalScore.transform, "");
 		hud.pickUpButton = Add<PickUpButton>("pickUp", g);
 		hud.pickUpButton.button = Button("pickUpButton", hud.pickUpButton.transform);
 		hud.eventNotification = Add<HUDEventNotification>("eventNotification", t);
@@ -382,14 +394,14 @@ public static class Scenes
 		return hud;
 	}
 
-	static void SpawnPoints<T>(string name) where T : SpawnManager, new()
+	static void SpawnPoints<T>(string name, float offset) where T : SpawnManager, new()
 	{
 		T manager = Add<T>(name, null);
 		List<SpawnPoint> points = new List<SpawnPoint>();
 		for (int i = 0; i < 4; i++)
 		{
 			SpawnPoint point = Add<SpawnPoint>("spawnPoint" + i, manager.transform);
-			point.transform.localPosition = new Vector3(10 * (i % 2) - 5, 0, 10 * (i / 2) - 5);
+			point.transform.localPosition = new Vector3(10 * (i % 2) - 5 + offset, 0, 10 * (i / 2) - 5 + offset);
 			points.Add(point);
 		}
 		manager.spawnPoints = points.ToArray();
@@ -406,18 +418,19 @@ public static class Scenes
 		network.zombiePrefab = zombiePrefab;
 		network.zombieBotControllerPrefab = zombieBotPrefab;
 		network.networkGameType = zombies ? NetworkGameType.ZOMBIE : NetworkGameType.NORMAL;
-		Add<GameController>("gameController", null);
+		Add<GameController>("gameController", null).gameObject.AddComponent<NetworkView>();
 
 
-		SpawnPoints<SpawnManager>("spawnManager");
-		if (zombies) SpawnPoints<ZombieSpawnManager>("zombieSpawnManager");
+		SpawnPoints<SpawnManager>("spawnManager", 0);
+		// The zombies come from the far corner.
+		if (zombies) SpawnPoints<ZombieSpawnManager>("zombieSpawnManager", 20);
+		Windows();
 		Add<GameNotificationDisplay>("notifications", null).text = Label("notificationText", null, "");
 
 		// The HUD comes first: its Start makes the menus that the client's Start shows.
 		HUDController hud = Hud(false, hudCamera);
 		NetworkClientController client = Add<NetworkClientController>("networkClient", null);
 		client.cameraController = Camera.main.gameObject.AddComponent<CameraController>();
-		client.scoreboardText = Label("scoreboard", client.transform, "");
 		client.flashOverlay = Label("flashOverlay", client.transform, "FLASH").gameObject;
 		// The zombies come after the players are listed, which the client's Start does.
 		if (zombies) Add<TestZombieGame>("zombieGame", null);
@@ -447,9 +460,13 @@ public static class Scenes
 	static void Survival()
 	{
 		Camera hudCamera = Cameras(true);
-		Add<SinglePlayerGameManager>("gameManager", null);
+		SinglePlayerGameManager game = Add<SinglePlayerGameManager>("gameManager", null);
+		game.enemyPrefab = zombiePrefab;
+		game.enemyControllerPrefab = zombieBotPrefab;
 		Add<LocalController>("localController", null).playerPrefab = playerPrefab;
-		SpawnPoints<SpawnManager>("spawnManager");
+		SpawnPoints<SpawnManager>("spawnManager", 0);
+		SpawnPoints<ZombieSpawnManager>("zombieSpawnManager", 20);
+		Windows();
 		Hud(true, hudCamera);
 	}
 }

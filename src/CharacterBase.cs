@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -14,12 +15,96 @@ public class CharacterBase : DynamicNetworkObject
 	public float originalLife = 100f;
 	public CharacterSkinType skinType;
 	public Team team;
+	public float speed = 5f;
 
 	public GunManager gunManager;
 	public Shooter shooter;
 	public Aimer aimer;
 
 	public ClientInputCommand[] previousClientCommands = new ClientInputCommand[10];
+
+	/// <summary>
+	/// The server, or the local game, moves, aims and fires the character by its newest command.
+	/// </summary>
+	protected override void Update ()
+	{
+		base.Update();
+		if (!spawned || !Simulating())
+			return;
+		ClientInputCommand command = previousClientCommands[0];
+		transform.position = transform.position + command.moveDirection * speed * Time.deltaTime;
+		if (command.firing)
+			shooter.Fire(command);
+	}
+
+	void OnDestroy ()
+	{
+		if (NetworkController.instance != null)
+			NetworkController.instance.networkedObjects.Remove(this);
+	}
+
+	/// <summary>
+	/// True on the server and in a local game, where hits, damage and deaths are decided.
+	/// </summary>
+	public static bool Simulating ()
+	{
+		return Network.isServer || NetworkController.instance == null;
+	}
+
+	/// <summary>
+	/// The characters of the match, or of the local game.
+	/// </summary>
+	public static List<CharacterBase> All ()
+	{
+		return NetworkController.instance != null ? NetworkController.instance.spawnedCharacters : SinglePlayerGameManager.instance.characters;
+	}
+
+	/// <summary>
+	/// Another living character this one may hurt: anyone in free-for-all, the other team's where
+	/// teams play (team games, and zombies against players).
+	/// </summary>
+	public bool IsEnemy (CharacterBase other)
+	{
+		bool teams = GameController.instance == null || GameController.instance.teamGame || NetworkController.instance.networkGameType == NetworkGameType.ZOMBIE;
+		return other != this && other.spawned && (!teams || other.team != team);
+	}
+
+	/// <summary>
+	/// The new life reaches every player; at 0 the kill is counted and the character taken out.
+	/// </summary>
+	public void TakeDamage (float damage, int killerUID)
+	{
+		networkView.RPC("UpdateLife", RPCMode.All, life - damage);
+		if (life > 0 || !spawned)
+			return;
+		NetworkController net = NetworkController.instance;
+		if (net == null)
+		{
+			SinglePlayerGameManager.instance.CharacterKilled(this);
+		}
+		else if (net.networkGameType == NetworkGameType.ZOMBIE && team == Team.BAD)
+		{
+			net.KillZombie(uid);
+		}
+		else
+		{
+			if (net.networkGameType == NetworkGameType.NORMAL)
+				net.SendGameEvent(new GameEvent { killerUID = killerUID, victimUID = uid });
+			net.KillPlayer(uid);
+		}
+	}
+
+	[RPC] public void UpdateLife (float newLife)
+	{
+		life = newLife;
+		if (IsHUDTarget())
+			HUDController.instance.UpdateLife(life / originalLife);
+	}
+
+	[RPC] public void ThrowGrenadeNetwork (Vector3 direction)
+	{
+		shooter.ThrowGrenade(direction);
+	}
 
 	public void SetPlayerOwner (NetworkPlayer player, int playerUID)
 	{
@@ -83,7 +168,8 @@ public class CharacterBase : DynamicNetworkObject
 		for (int i = previousClientCommands.Length - 1; i > 0; i--)
 			previousClientCommands[i] = previousClientCommands[i - 1];
 		previousClientCommands[0] = command;
-		aimer.currentAimDireciton = command.aimDirection;
+		if (command.aimDirection != Vector3.zero)
+			aimer.currentAimDireciton = command.aimDirection;
 	}
 
 	public bool IsHUDTarget ()

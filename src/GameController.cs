@@ -104,5 +104,15 @@ public class GameController : MonoBehaviour
 			results.players.Add(data);
 		}
 		NetworkController.instance.EndGame(results);
+		networkView.RPC("ReceiveGameResults", RPCMode.Others, results.Serialize());
+	}
+
+	/// <summary>
+	/// A client's end of the match: the server's results.
+	/// </summary>
+	[RPC] public void ReceiveGameResults (string serializedResults)
+	{
+		running = false;
+		NetworkController.instance.EndGame(MPGameResults.Deserialize(serializedResults));
 	}
 }

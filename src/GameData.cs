@@ -191,6 +191,38 @@ public class MPGameResults
 	public int goodTeamScore;
 	public int badTeamScore;
 	public List<MPPlayerData> players = new List<MPPlayerData>();
+
+	public string Serialize ()
+	{
+		string s = "<results><type>" + gameType + "</type><good>" + goodTeamScore + "</good><bad>" + badTeamScore + "</bad>";
+		foreach (MPPlayerData p in players)
+		{
+			s += "<player><uid>" + p.uid + "</uid><name>" + SecurityElement.Escape(p.name) + "</name><team>" + p.team + "</team><score>" + p.score
+				+ "</score><kills>" + p.kills + "</kills><deaths>" + p.deaths + "</deaths></player>";
+		}
+		return s + "</results>";
+	}
+
+	public static MPGameResults Deserialize (string serialized)
+	{
+		XmlDocument xmlDoc = CharacterParams.Load(serialized);
+		MPGameResults results = new MPGameResults();
+		results.gameType = (GameType)System.Enum.Parse(typeof(GameType), xmlDoc.SelectSingleNode("results/type").InnerText);
+		results.goodTeamScore = int.Parse(xmlDoc.SelectSingleNode("results/good").InnerText);
+		results.badTeamScore = int.Parse(xmlDoc.SelectSingleNode("results/bad").InnerText);
+		foreach (XmlNode node in xmlDoc.SelectNodes("results/player"))
+		{
+			MPPlayerData p = new MPPlayerData();
+			p.uid = int.Parse(node.SelectSingleNode("uid").InnerText);
+			p.name = node.SelectSingleNode("name").InnerText;
+			p.team = (Team)System.Enum.Parse(typeof(Team), node.SelectSingleNode("team").InnerText);
+			p.score = int.Parse(node.SelectSingleNode("score").InnerText);
+			p.kills = int.Parse(node.SelectSingleNode("kills").InnerText);
+			p.deaths = int.Parse(node.SelectSingleNode("deaths").InnerText);
+			results.players.Add(p);
+		}
+		return results;
+	}
 }
 
 public class MPPlayerInfo

@@ -18,4 +18,8 @@ public class Gun : MonoBehaviour
 	public int clipSize = 30;
 	public int currentAmmo = 30;
 	public int totalAmmo = 90;
+
+	public float damage = 10f;
+	public float range = 20f;
+	public float rateOfFire = 5f;
 }

@@ -34,6 +34,18 @@ public class GunDrop : MonoBehaviour
 	{
 		CharacterBase chara = NetworkController.instance.GetCharacterForUID(playerUID);
 		if (chara != null && chara.spawned)
+		{
 			chara.gunManager.PickUpGun(gun.name);
+			networkView.RPC("RemoveDrop", RPCMode.All);
+		}
+	}
+
+	/// <summary>
+	/// A drop taken is gone for every player.
+	/// </summary>
+	[RPC] public void RemoveDrop ()
+	{
+		HUDController.instance.HidePickUpButton(this);
+		Destroy(gameObject);
 	}
 }

@@ -30,6 +30,8 @@ public class HUDController : MonoBehaviour {
 	
 	public Transform grenadeButtonContainer;
 	public Joystick3D grenadeButton;
+	public Joystick3D moveStick;
+	public Joystick3D aimStick;
 	
 	public InGameMenuController inGameMenusPrefab;
 	public InGameMenuController inGameMenus;
@@ -303,6 +305,20 @@ public class HUDController : MonoBehaviour {
 		grenadeButton.joystickReleaseEvent -= GrenadeReleaseHandler;
 		
 		Destroy(grenadeButton.gameObject);
+	}
+	
+	/// <summary>
+	/// The sticks' command: move and aim along them, firing while the aim stick is held past its
+	/// dead zone.
+	/// </summary>
+	public ClientInputCommand ReadInput(int commandID){
+		ClientInputCommand command = new ClientInputCommand();
+		command.commandID = commandID;
+		command.moveDirection = new Vector3(moveStick.position.x, 0, moveStick.position.y);
+		command.aimDirection = new Vector3(aimStick.position.x, 0, aimStick.position.y);
+		command.firing = command.aimDirection != Vector3.zero;
+		command.time = Time.time;
+		return command;
 	}
 	
 	public void UpdateAmmo(int currentAmmo, int totalAmmo){

@@ -20,6 +20,7 @@ public class InGameMenuController : MonoBehaviour
 	public SpriteText endTitleText;
 	public SpriteText endResultText;
 	public SpriteText endWinText;
+	public SpriteText scoreboardText;
 
 	public ConfirmDelegate resumeGameDelegate;
 	public ConfirmDelegate leaveGameDelegate;
@@ -42,6 +43,8 @@ public class InGameMenuController : MonoBehaviour
 	public void ShowPauseMenu ()
 	{
 		panelManager.BringIn(pausePanel);
+		if (NetworkClientController.instance != null)
+			NetworkClientController.instance.RequestGameScores();
 	}
 
 	public void ShowSpawnMenu ()

@@ -100,9 +100,16 @@ public class LoadoutPrimaryMenu : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The item bought is unlocked in every list that shows it (an addon in both gun menus) and selected.
+	/// </summary>
 	public void PurchaseComplete ()
 	{
-		purchaseMenu.GetItem(purchaseItem).SetLocked(false);
+		foreach (LoadoutSubMenu menu in new LoadoutSubMenu[] { loadoutMenu.primaryMenu.addonMenu, loadoutMenu.secondaryMenu.addonMenu, purchaseMenu })
+		{
+			if (menu.GetItem(purchaseItem) != null)
+				menu.GetItem(purchaseItem).SetLocked(false);
+		}
 		purchaseMenu.SelectItem(purchaseItem);
 	}
 

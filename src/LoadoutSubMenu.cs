@@ -30,11 +30,18 @@ public class LoadoutSubMenu : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A locked entry is handed on (to open its purchase) but the selection stays where it was.
+	/// </summary>
 	public void ButtonEnabledHandler (LoadoutSubmenuButton button)
 	{
-		selectedItem = button;
+		LoadoutSubmenuButton previous = selectedItem;
+		if (!button.locked || previous == null)
+			selectedItem = button;
 		if (itemSelectedDelegate != null)
 			itemSelectedDelegate(button);
+		if (selectedItem != button)
+			previous.Enable();
 	}
 
 	public void SelectItem (int index)

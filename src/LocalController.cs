@@ -11,6 +11,7 @@ public class LocalController : MonoBehaviour
 	public CharacterParams localCharacterParams;
 	public GameObject playerPrefab;
 	public CharacterBase character;
+	public int commandID = 0;
 
 	void Awake ()
 	{
@@ -27,6 +28,12 @@ public class LocalController : MonoBehaviour
 		// The HUD makes its menus in its own Start, so the loadout menu waits a frame.
 		yield return null;
 		HUDController.instance.ShowLoadoutMenu();
+	}
+
+	void Update ()
+	{
+		if (character != null)
+			character.ReceiveClientInput(HUDController.instance.ReadInput(++commandID));
 	}
 
 	public void PauseGame ()
@@ -48,5 +55,6 @@ public class LocalController : MonoBehaviour
 		}
 		character.SpawnCharacter(SpawnManager.instance.RequestSpawnPoint().transform.position, localCharacterParams.Serialize());
 		HUDController.instance.SetNewTargetCharacter(character);
+		SinglePlayerGameManager.instance.StartGame(character);
 	}
 }

@@ -16,8 +16,8 @@ public class NetworkClientController : MonoBehaviour
 	public string playerName;
 	public float interpolationTime = 0.1f;
 	public bool gameStarted = false;
+	public int commandID = 0;
 
-	public SpriteText scoreboardText;
 	public GameObject flashOverlay;
 	public float flashRadius = 10f;
 	public float flashTime = 2f;
@@ -38,6 +38,16 @@ public class NetworkClientController : MonoBehaviour
 		NetworkController.instance.StartController();
 		if (Network.isClient)
 			NetworkController.instance.networkView.RPC("RequestGameStart", RPCMode.Server, Network.AllocateViewID(), interpolationTime);
+	}
+
+	/// <summary>
+	/// Each frame the sticks' command goes to the server.
+	/// </summary>
+	void Update ()
+	{
+		ClientInputCommand command = HUDController.instance.ReadInput(++commandID);
+		NetworkController.instance.networkView.RPC("SendClientInput", RPCMode.Server, command.commandID, command.moveDirection.x, command.moveDirection.z,
+			command.aimDirection.x, command.aimDirection.z, command.firing);
 	}
 
 	public void SetPlayerInfo (PlayerInfo info)
@@ -81,7 +91,7 @@ public class NetworkClientController : MonoBehaviour
 	public void SendInputThrowGrenade (Vector3 direction)
 	{
 		if (character != null)
-			character.shooter.ThrowGrenade(direction);
+			character.networkView.RPC("ThrowGrenadeNetwork", RPCMode.All, direction);
 	}
 
 	public void ReceiveGameScores (string scores)
@@ -89,7 +99,15 @@ public class NetworkClientController : MonoBehaviour
 		string text = "";
 		foreach (ScoreData sd in ScoreData.DeserializeScores(scores))
 			text += sd.name + "  " + sd.score + "  " + sd.kills + "/" + sd.deaths + "  " + sd.ping + "ms" + (sd.useTeam ? "  " + sd.team : "") + "\n";
-		scoreboardText.Text = text.TrimEnd('\n');
+		HUDController.instance.inGameMenus.scoreboardText.Text = text.TrimEnd('\n');
+	}
+
+	public void RequestGameScores ()
+	{
+		if (Network.isServer)
+			NetworkController.instance.ReceiveRequestClientGameScores(Network.player);
+		else
+			NetworkController.instance.networkView.RPC("RequestClientGameScores", RPCMode.Server);
 	}
 
 	public void ReceiveShortGameScores (string scores)

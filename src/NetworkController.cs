@@ -80,6 +80,12 @@ public class NetworkController : MonoBehaviour
 					ReceiveGameStartRequest(NetworkClientController.instance.interpolationTime, Network.player);
 				}
 			}
+			
+			//a bot match fills the chosen player count with bots
+			while (MultiplayerGameManager.instance.botMatch && connectedPlayers.Count < MultiplayerGameManager.instance.settings.maxPlayers)
+			{
+				AddBot();
+			}
 		}
 	}
 	

@@ -39,6 +39,22 @@ public abstract class GameTest
 
 	protected static string Show() { return Host.Show(); }
 
+	/// <summary>Another player connects, starts and spawns with the host's loadout: its character.</summary>
+	protected static CharacterBase Join()
+	{
+		NetworkController net = NetworkController.instance;
+		NetworkPlayer client = Network.Connect();
+		Network.Deliver(net.networkView, client, "RequestGameStart", new NetworkViewID { id = 99, owner = client }, 0.1f);
+		Network.Deliver(net.networkView, client, "RequestSpawn", net.GetInfoForPlayer(client).uid, NetworkClientController.instance.lastParams.Serialize());
+		return net.GetCharacterForPlayer(client);
+	}
+
+	/// <summary>The grenade last thrown, while it flies.</summary>
+	protected static Grenade Thrown()
+	{
+		return Engine.objects.FindLast(go => go.GetComponent<Grenade>() != null && go.GetComponent<Grenade>().thrower != null).GetComponent<Grenade>();
+	}
+
 	protected static T Find<T>(string name) where T : class { return Host.Find(name).GetComponent<T>(); }
 
 	/// <summary>Creates a game on the first map from the main menu and spawns with the default loadout.</summary>

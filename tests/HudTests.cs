@@ -70,8 +70,8 @@ public class HudTests : GameTest
 		Assert.Equal(0f, Me.aimer.grenadeArrow.transform.localEulerAngles.y);
 		Assert.Equal(1f, Me.aimer.grenadeArrow.transform.localScale.z);
 		Do("touch 0 Ended 860 130", "wait 1");
-		Assert.Null(Me.gunManager.grenade);
-		Assert.Equal(Me.shooter.grenadeSpeed, grenade.velocity.z);
+		Assert.Same(grenade, Me.gunManager.grenade);
+		Assert.Equal(Me.shooter.grenadeSpeed, Thrown().velocity.z);
 		Assert.False(Me.aimer.grenadeArrow.active);
 		Assert.Null(Host.Find("grenadeButton"));
 	}
@@ -80,42 +80,40 @@ public class HudTests : GameTest
 	public void TheGrenadeDragButtonThrowsTowardTheReleasePoint()
 	{
 		StartMatch();
-		Grenade grenade = Me.gunManager.grenade;
 		Do("drag grenadeDragButton 600 400");
 		Assert.Equal(new Vector3(120, 80, 0), Find<HUDGrenadeButton>("grenadeDragButton").transform.position);
 		Vector3 target = Camera.main.ScreenToWorldPoint(new Vector3(600, 400, 0));
 		Do("release grenadeDragButton 600 400");
 		Vector3 expected = target - Me.transform.position;
 		expected.y = 0;
-		Assert.Equal(expected.normalized * Me.shooter.grenadeSpeed, grenade.velocity);
+		Assert.Equal(expected.normalized * Me.shooter.grenadeSpeed, Thrown().velocity);
 		Assert.Null(Host.Find("grenadeButton"));
 
-		Me.gunManager.grenade = ((GameObject)Object.Instantiate(ObjectPool.instance.GetObjectPrefab("Flashbang"))).GetComponent<Grenade>();
 		Do("wait 0.6");
 		Assert.NotNull(Host.Find("grenadeButton"));
 		Me.aimer.currentAimDireciton = new Vector3(0, 0, -2);
-		Grenade flashbang = Me.gunManager.grenade;
 		Do("tap grenadeDragButton");
-		Assert.Equal(new Vector3(0, 0, -Me.shooter.grenadeSpeed), flashbang.velocity);
+		Assert.Equal(new Vector3(0, 0, -Me.shooter.grenadeSpeed), Thrown().velocity);
 	}
 
 	[Fact]
-	public void StandingOnAGunDropOffersItsGun()
+	public void WalkingOntoAGunDropOffersItsGunOnce()
 	{
 		StartMatch();
-		Me.transform.position = new Vector3(20, 0, 20);
-		Do("wait 0.1");
+		GunDrop drop = Find<GunDrop>("gunDrop");
+		HUDController.instance.ShowPickUpButton(drop);
+		HUDController.instance.HidePickUpButton(new GameObject("otherDrop").AddComponent<GunDrop>());
+		Assert.NotNull(Host.Find("pickUpButton"));
+		HUDController.instance.HidePickUpButton(null);
+		Assert.Null(Host.Find("pickUpButton"));
+
+		Me.transform.position = new Vector3(17, 0, 20);
+		Do("touch 0 Began 180 120", "touch 0 Moved 230 120", "wait 0.4", "touch 0 Ended 230 120");
 		Assert.Equal("AK47", Find<PickUpButton>("pickUp").gunImage.GetComponentsInChildren<SpriteText>()[0].Text);
 		Do("tap pickUpButton", "wait 0.1");
 		Assert.Equal("AK47", Me.gunManager.guns[0].name);
 		Assert.Contains("weaponButtonLabel: AK47", Show());
-
-		GunDrop older = Host.Find("gunDrop").GetComponent<GunDrop>();
-		HUDController.instance.ShowPickUpButton(Object.Instantiate(older) as GunDrop);
-		Me.transform.position = Vector3.zero;
-		Do("wait 0.1");
-		Assert.NotNull(Host.Find("pickUpButton"));
-		HUDController.instance.HidePickUpButton(null);
+		Assert.Null(Host.Find("gunDrop"));
 		Assert.Null(Host.Find("pickUpButton"));
 	}
 

@@ -87,10 +87,11 @@ public class MatchTests : GameTest
 		Assert.Contains("currentAmmo: 60", Show());
 		Assert.Contains("totalAmmo: 175", Show());
 
-		Network.Deliver(Net.networkView, Network.player, "SendClientInput", 5, 1f, 0f, 0f, 1f, false);
-		Network.Deliver(Net.networkView, Network.player, "SendClientInput", 3, 0f, 0f, 1f, 0f, false);
-		Assert.Equal(5, Me.previousClientCommands[0].commandID);
-		Assert.Equal(0, Me.previousClientCommands[1].commandID);
+		int id = NetworkClientController.instance.commandID + 5;
+		Network.Deliver(Net.networkView, Network.player, "SendClientInput", id, 1f, 0f, 0f, 1f, false);
+		Network.Deliver(Net.networkView, Network.player, "SendClientInput", id - 2, 0f, 0f, 1f, 0f, false);
+		Assert.Equal(id, Me.previousClientCommands[0].commandID);
+		Assert.Equal(id - 5, Me.previousClientCommands[1].commandID);
 		Assert.Equal(new Vector3(0, 0, 1), Me.aimer.currentAimDireciton);
 	}
 
@@ -124,6 +125,7 @@ public class MatchTests : GameTest
 	{
 		StartMatch();
 		Net.AddBot();
+		Net.connectedPlayers[1].botController.enabled = false;
 		CharacterBase bot = Net.GetCharacterForUID(Net.connectedPlayers[1].uid);
 		Vector3 then = bot.transform.position;
 		Do("wait 0.3");

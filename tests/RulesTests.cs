@@ -73,7 +73,9 @@ public class RulesTests : GameTest
 		StartMatch();
 		GameController.instance.settings.timeLimit = 1;
 		GameController.instance.startTime = Time.time;
-		AddBot().name = "BOT";
+		PlayerInfo bot = AddBot();
+		bot.name = "BOT";
+		bot.botController.enabled = false;
 		Do("wait 0.5");
 		Assert.True(GameController.instance.running);
 		Do("wait 1");
@@ -112,7 +114,7 @@ public class RulesTests : GameTest
 	{
 		StartMatch();
 		AddBot().name = "BOT";
-		Net.ReceiveRequestClientGameScores(Network.player);
+		Do("tap pauseButton");
 		Assert.Contains("scoreboard: PLAYER  0  0/0  0ms | BOT  0  0/0  0ms", Show());
 
 		NetworkPlayer client = Network.Connect();

@@ -17,7 +17,7 @@ public class ZombieTests : GameTest
 		Assert.Equal(CharacterSkinType.GOOD, NetworkClientController.instance.character.skinType);
 		PlayerInfo zombie = net.connectedPlayers[1];
 		Assert.Equal(Team.BAD, zombie.team);
-		Assert.Equal(ZombieSpawnManager.instance.spawnPoints[0].transform.position, net.GetCharacterForUID(zombie.uid).transform.position);
+		Assert.True((ZombieSpawnManager.instance.spawnPoints[0].transform.position - net.GetCharacterForUID(zombie.uid).transform.position).magnitude < 10);
 
 		int characters = net.spawnedCharacters.Count;
 		CharacterBase first = net.GetCharacterForUID(zombie.uid);

@@ -41,7 +41,7 @@ namespace UnityEngine
 			Application.loadedLevelName = null;
 			Time.time = 0; Time.timeScale = 1;
 			Input.touches.Clear();
-			PlayerPrefs.values.Clear();
+			PlayerPrefs.Load();
 			MasterServer.registered.Clear();
 			Debug.log.Clear();
 			Network.Reset();

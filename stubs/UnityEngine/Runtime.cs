@@ -182,13 +182,35 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.LoadLevel(name); }
 	}
 
+	/// <summary>Kept in a file between runs where the host names one, as on a device; else in memory.</summary>
 	public static class PlayerPrefs
 	{
 		public static Dictionary<string, object> values = new Dictionary<string, object>();
+		public static string file;
 		public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) ? (string)v : defaultValue; }
 		public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) ? (int)v : defaultValue; }
-		public static void SetString(string key, string value) { values[key] = value; }
-		public static void SetInt(string key, int value) { values[key] = value; }
+		public static void SetString(string key, string value) { values[key] = value; Save(); }
+		public static void SetInt(string key, int value) { values[key] = value; Save(); }
+
+		/// <summary>A line a key: key, tab, i or s for the type, tab, value.</summary>
+		static void Save()
+		{
+			if (file == null) return;
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, object> pair in values) lines.Add(pair.Key + "\t" + (pair.Value is int ? "i" : "s") + "\t" + pair.Value);
+			System.IO.File.WriteAllLines(file, lines);
+		}
+
+		internal static void Load()
+		{
+			values.Clear();
+			if (file == null || !System.IO.File.Exists(file)) return;
+			foreach (string line in System.IO.File.ReadAllLines(file))
+			{
+				string[] parts = line.Split('\t');
+				values[parts[0]] = parts[1] == "i" ? (object)int.Parse(parts[2]) : parts[2];
+			}
+		}
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 	}
 
