@@ -130,9 +130,9 @@ public static class Scenes
 		// A clip that is not full, so a reload shows.
 		gun.currentAmmo = gun.clipSize - 5;
 		gun.totalAmmo = gun.clipSize * 3;
-		gun.damage = 5 + 2 * index;
+		gun.damage = 10 + 2 * index;
 		gun.range = 15 + 2 * index;
-		gun.rateOfFire = 4;
+		gun.rateOfFire = 3;
 		return gun.gameObject;
 	}
 

@@ -140,4 +140,88 @@ public class MatchTests : GameTest
 		Net.RestoreGameToCurrentTime(Me);
 		Assert.Equal(then + new Vector3(4, 0, 0), bot.transform.position);
 	}
+
+	[Fact]
+	public void TheSticksMoveAimAndFire()
+	{
+		StartMatch();
+		Vector3 start = Me.transform.position;
+		Do("touch 0 Began 180 120", "touch 0 Moved 230 120", "wait 1", "touch 0 Ended 230 120");
+		Assert.Contains("player: PLAYER spawned at " + (start + new Vector3(5.5f, 0, 0)), Show());
+		Do("touch 1 Began 680 120", "touch 1 Moved 680 170", "wait 1");
+		Assert.Equal(new Vector3(0, 0, 1), Me.aimer.currentAimDireciton);
+		Assert.Contains("currentAmmo: 12", Show());
+	}
+
+	[Fact]
+	public void ShootingAPlayerDeadScoresTheKillAndSendsItsSpawnMenu()
+	{
+		StartMatch();
+		CharacterBase them = Join();
+		them.transform.position = Me.transform.position + new Vector3(0, 0, 5);
+		Network.sent.Clear();
+		Do("touch 1 Began 680 120", "touch 1 Moved 680 170", "wait 1");
+		Assert.Contains(Network.sent, r => r.name == "UpdateLife" && r.mode == RPCMode.All);
+		Do("wait 3");
+		Assert.False(them.spawned);
+		Assert.Equal(1, Net.connectedPlayers[0].kills);
+		Assert.Equal(1, Net.GetInfoForUID(them.uid).deaths);
+		Assert.Contains("eventName: KILL", Show());
+		Assert.Contains("scoreText: LEADER: PLAYER 1", Show());
+		Assert.Contains(Network.sent, r => r.name == "ShowSpawnMenu" && r.target == them.owner);
+	}
+
+	[Fact]
+	public void ShotsHitTheNearestEnemyInRangeWhereItWasAtTheCommandsTime()
+	{
+		Boot("MainMenu");
+		Do("tap typeButton", "tap createGameButton", "wait 1", "tap confirmButton");
+		Net.AddBot();
+		Net.connectedPlayers[1].botController.enabled = false;
+		CharacterBase bot = Net.GetCharacterForUID(Net.connectedPlayers[1].uid);
+		Vector3 x = new Vector3(1, 0, 0);
+		System.Action<Vector3> fireAt = at => { Me.shooter.nextShotTime = 0; Me.aimer.currentAimDireciton = at; Me.shooter.Fire(new ClientInputCommand { time = Time.time }); };
+		Me.transform.position = Vector3.zero;
+		bot.transform.position = new Vector3(3, 0, 0);
+		Do("wait 0.3");
+		fireAt(x);
+		Assert.Equal(90f, bot.life);
+		bot.team = Me.team;
+		fireAt(x);
+		bot.team = Me.team == Team.GOOD ? Team.BAD : Team.GOOD;
+		Me.shooter.gun.currentAmmo = 0;
+		fireAt(x);
+		Assert.Equal(90f, bot.life);
+		Me.shooter.gun.currentAmmo = 5;
+		bot.transform.position = new Vector3(0, 0, 3);
+		fireAt(Vector3.forward);
+		fireAt(x);
+		Assert.Equal(80f, bot.life);
+		Assert.Equal(new Vector3(0, 0, 3), bot.transform.position);
+		bot.transform.position = new Vector3(Me.shooter.gun.range + 1, 0, 0);
+		Do("wait 0.3");
+		fireAt(x);
+		Assert.Equal(80f, bot.life);
+	}
+
+	[Fact]
+	public void ThrownGrenadesReachEveryPlayerAndExplodeAfterTheFuse()
+	{
+		StartMatch();
+		CharacterBase them = Join();
+		them.transform.position = Me.transform.position + new Vector3(0, 0, 20);
+		Me.aimer.currentAimDireciton = Vector3.forward;
+		Do("tap grenadeDragButton", "wait 1.5");
+		Assert.Contains(Network.sent, r => r.name == "ThrowGrenadeNetwork" && r.mode == RPCMode.All);
+		Assert.Equal(100f, them.life);
+		Do("wait 0.6");
+		Assert.Equal(20f, them.life);
+		Assert.NotNull(Host.Find("grenadeButton"));
+
+		Me.gunManager.grenade = ((GameObject)Object.Instantiate(ObjectPool.instance.GetObjectPrefab("Flashbang"))).GetComponent<Grenade>();
+		Me.gunManager.grenade.transform.position = Me.transform.position;
+		Me.shooter.grenadeSpeed = 4;
+		Do("tap grenadeDragButton", "wait 2.1");
+		Assert.Contains("flashOverlay: FLASH", Show());
+	}
 }

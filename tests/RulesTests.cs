@@ -173,4 +173,35 @@ public class RulesTests : GameTest
 		Do("wait 2.5");
 		Assert.DoesNotContain("FLASH", Show());
 	}
+
+	[Fact]
+	public void ABotMatchFillsThePlayerCountWithBotsThatMoveAndFire()
+	{
+		Boot("MainMenu");
+		Do("tap botPlayersButton", "tap createBotGameButton", "wait 1", "tap confirmButton", "wait 1");
+		Assert.Equal(3, Net.connectedPlayers.FindAll(p => p.bot).Count);
+		Assert.Equal(4, Show().Split("spawned at").Length - 1);
+		List<CharacterBase> bots = Net.spawnedCharacters.FindAll(c => c != NetworkClientController.instance.character);
+		Assert.Contains(bots, b => System.Array.TrueForAll(SpawnManager.instance.spawnPoints, p => p.transform.position != b.transform.position));
+		Assert.Contains(bots, b => b.shooter.gun.currentAmmo < b.shooter.gun.clipSize - 5);
+	}
+
+	[Fact]
+	public void ABotPicksTheNearestEnemyAndNeverATeammate()
+	{
+		Boot("MainMenu");
+		Do("tap typeButton", "tap createGameButton", "wait 1", "tap confirmButton");
+		PlayerInfo a = AddBot(), b = AddBot();
+		a.botController.enabled = b.botController.enabled = false;
+		CharacterBase me = NetworkClientController.instance.character, ca = Net.GetCharacterForUID(a.uid), cb = Net.GetCharacterForUID(b.uid);
+		a.botController.character = ca;
+		me.team = Team.GOOD;
+		ca.team = cb.team = Team.BAD;
+		ca.transform.position = Vector3.zero;
+		cb.transform.position = new Vector3(1, 0, 0);
+		me.transform.position = new Vector3(5, 0, 0);
+		Assert.Same(me, a.botController.NearestEnemy());
+		GameController.instance.teamGame = false;
+		Assert.Same(cb, a.botController.NearestEnemy());
+	}
 }

@@ -61,4 +61,39 @@ public class ZombieTests : GameTest
 		Do("tap endLeaveButton", "wait 0.5");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void ZombiesChaseAndBiteAndShotsKillThem()
+	{
+		Boot("MainMenu");
+		Do("tap mapButton", "tap mapButton", "tap createGameButton", "wait 1", "tap confirmButton", "wait 7");
+		NetworkController net = NetworkController.instance;
+		CharacterBase me = NetworkClientController.instance.character, zombie = net.GetCharacterForUID(net.connectedPlayers[1].uid);
+		Assert.True((zombie.transform.position - me.transform.position).magnitude < 1.5f);
+		Assert.Contains("lifeBar: 0.", Show());
+		zombie.TakeDamage(100, me.uid);
+		Assert.Equal(1, TestZombieGame.instance.zombiesKilled);
+	}
+
+	[Fact]
+	public void SurvivalEnemiesComeEachKillScoresAndDeathKeepsTheHighScore()
+	{
+		Boot("Survival");
+		Do("tap confirmButton", "wait 1");
+		System.Collections.Generic.List<CharacterBase> all = SinglePlayerGameManager.instance.characters;
+		Assert.Equal(4, all.Count);
+		Assert.Contains("survivalScoreText: SCORE: 0", Show());
+		all[1].transform.position = all[0].transform.position + new Vector3(3, 0, 0);
+		Do("touch 1 Began 680 120", "touch 1 Moved 730 120", "wait 4.5");
+		Assert.Contains("survivalScoreText: SCORE: 1", Show());
+		all[0].TakeDamage(200, all[1].uid);
+		Assert.Contains("endResult: SCORE: 1", Show());
+		Assert.Contains("endWin: HIGH SCORE: 1", Show());
+
+		Engine.Load("Survival");
+		Do("wait 0.5", "tap confirmButton");
+		LocalController.instance.character.TakeDamage(200, 0);
+		Assert.Contains("endResult: SCORE: 0", Show());
+		Assert.Contains("endWin: HIGH SCORE: 1", Show());
+	}
 }
