@@ -131,4 +131,18 @@ public class LoadoutTests : GameTest
 		item.SetOwned(true);
 		Assert.Equal(0f, item.lockImage.color.a);
 	}
+
+	[Fact]
+	public void InAMatchALockedEntryStaysUnchosenUntilBoughtThenUnlocksInEveryList()
+	{
+		StartMatch(false);
+		Do("tap primaryAddons/SilencerEntry", "tap cancelButton");
+		LoadoutMenu menu = Find<LoadoutMenu>("loadoutMenu");
+		Assert.Empty(menu.GetCharacterParams().weapons[0].addons);
+		Do("tap primaryAddons/SilencerEntry");
+		Assert.Contains("purchaseTitle: SILENCER", Show());
+		Do("tap buyButton", "tap yesButton", "wait 1");
+		Assert.Equal(new string[] { "Silencer" }, menu.GetCharacterParams().weapons[0].addons);
+		Assert.False(Find<LoadoutSubmenuButton>("secondaryAddons/SilencerEntry").locked);
+	}
 }

@@ -79,4 +79,16 @@ public class PurchaseTests : GameTest
 		Assert.Contains("noticeText: THERE WAS AN ERROR VALIDATING YOUR PURCHASE", Show());
 		Assert.Equal(100, GameDataManager.localPlayerData.unlockPoints);
 	}
+
+	[Fact]
+	public void PlayerPrefsAreKeptBetweenRunsOfTheHost()
+	{
+		PlayerPrefs.file = System.IO.Path.GetTempFileName();
+		Boot("MainMenu");
+		string id = GameDataManager.localPlayerData.id;
+		Boot("MainMenu");
+		System.IO.File.Delete(PlayerPrefs.file);
+		PlayerPrefs.file = null;
+		Assert.Equal(id, GameDataManager.localPlayerData.id);
+	}
 }

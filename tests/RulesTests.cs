@@ -204,4 +204,21 @@ public class RulesTests : GameTest
 		GameController.instance.teamGame = false;
 		Assert.Same(cb, a.botController.NearestEnemy());
 	}
+
+	[Fact]
+	public void AClientGetsTheResultsWhenTheMatchEnds()
+	{
+		StartMatch();
+		GameController.instance.settings.scoreLimit = 1;
+		Network.Connect();
+		Kill(Net.connectedPlayers[0], Net.connectedPlayers[1]);
+		SentRPC results = Network.sent.Find(r => r.name == "ReceiveGameResults" && r.mode == RPCMode.Others);
+		Network.isServer = false;
+		Network.isClient = true;
+		Engine.Load("Warehouse");
+		Do("wait 0.2");
+		Network.Deliver(GameController.instance.networkView, new NetworkPlayer(), "ReceiveGameResults", results.args);
+		Assert.False(GameController.instance.running);
+		Assert.Contains("endResult: PLAYER  1  1/0 | PLAYER 1  0  0/1", Show());
+	}
 }
