@@ -44,7 +44,9 @@ public static class Scenes
 			receiverPrefab.AddComponent<NetworkView>();
 			receiverPrefab.AddComponent<NetworkClientReceiver>();
 			botPrefab = Add<NetworkBotController>("botController", null).gameObject;
-			zombiePrefab.GetComponent<CharacterBase>().team = Team.BAD;
+			CharacterBase zombie = zombiePrefab.GetComponent<CharacterBase>();
+			zombie.team = Team.BAD;
+			zombie.life = zombie.originalLife = 30;
 			zombieBotPrefab = Add<NetworkBotController>("zombieBotController", null).gameObject;
 			zombieBotPrefab.GetComponent<NetworkBotController>().zombie = true;
 			inGameMenusPrefab = InGameMenusPrefab();

@@ -8,7 +8,7 @@ public class Grenade : MonoBehaviour
 	public Joystick3D hudPrefab;
 	public Vector3 velocity;
 	public CharacterBase thrower;
-	public float fuseTime = 2f;
+	public float fuseTime = 1.5f;
 	public bool flash;
 	public float radius = 5f;
 	public float damage = 80f;

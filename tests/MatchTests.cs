@@ -209,9 +209,9 @@ public class MatchTests : GameTest
 	{
 		StartMatch();
 		CharacterBase them = Join();
-		them.transform.position = Me.transform.position + new Vector3(0, 0, 20);
+		them.transform.position = Me.transform.position + new Vector3(0, 0, 15);
 		Me.aimer.currentAimDireciton = Vector3.forward;
-		Do("tap grenadeDragButton", "wait 1.5");
+		Do("tap grenadeDragButton", "wait 1");
 		Assert.Contains(Network.sent, r => r.name == "ThrowGrenadeNetwork" && r.mode == RPCMode.All);
 		Assert.Equal(100f, them.life);
 		Do("wait 0.6");

@@ -84,7 +84,7 @@ public class ZombieTests : GameTest
 		Assert.Equal(4, all.Count);
 		Assert.Contains("survivalScoreText: SCORE: 0", Show());
 		all[1].transform.position = all[0].transform.position + new Vector3(3, 0, 0);
-		Do("touch 1 Began 680 120", "touch 1 Moved 730 120", "wait 4.5");
+		Do("touch 1 Began 680 120", "touch 1 Moved 730 120", "wait 1.5");
 		Assert.Contains("survivalScoreText: SCORE: 1", Show());
 		all[0].TakeDamage(200, all[1].uid);
 		Assert.Contains("endResult: SCORE: 1", Show());
