@@ -107,8 +107,9 @@ public class LoadoutPrimaryMenu : MonoBehaviour
 	{
 		foreach (LoadoutSubMenu menu in new LoadoutSubMenu[] { loadoutMenu.primaryMenu.addonMenu, loadoutMenu.secondaryMenu.addonMenu, purchaseMenu })
 		{
-			if (menu.GetItem(purchaseItem) != null)
-				menu.GetItem(purchaseItem).SetLocked(false);
+			LoadoutSubmenuButton button = menu.GetItem(purchaseItem);
+			if (button != null)
+				button.SetLocked(false);
 		}
 		purchaseMenu.SelectItem(purchaseItem);
 	}

@@ -26,12 +26,13 @@ public class Shooter : MonoBehaviour
 		NetworkController net = NetworkController.instance;
 		if (net != null)
 			net.SimulateGameAtTime(shot.time - net.GetInfoForUID(character.uid).interpolationTime, character);
+		Ray ray = new Ray(shot.fromPosition, shot.toPosition - shot.fromPosition);
 		CharacterBase target = null;
 		float nearest = gun.range;
 		foreach (CharacterBase other in CharacterBase.All())
 		{
 			RaycastHit hit;
-			if (character.IsEnemy(other) && other.GetComponent<Collider>().Raycast(new Ray(shot.fromPosition, shot.toPosition - shot.fromPosition), out hit, nearest))
+			if (character.IsEnemy(other) && other.GetComponent<Collider>().Raycast(ray, out hit, nearest))
 			{
 				target = other;
 				nearest = hit.distance;
