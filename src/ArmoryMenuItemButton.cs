@@ -85,6 +85,7 @@ public class ArmoryMenuItemButton : MonoBehaviour
 				lockImage.SetColor(trueColor);
 			else
 				lockImage.SetColor(falseColor);
+			locked = true;
 			text.transform.localPosition = lockedPosition;
 		}
 	}

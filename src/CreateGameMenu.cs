@@ -24,14 +24,14 @@ public class CreateGameMenu : MonoBehaviour
 	private void Start ()
 	{
 		settings.gameName = GameDataManager.playerAlias;
-		// Only gameType is set here; settings.gameSettings keeps its default type and limits until
-		// the game type changes.
+		// gameType, and the type and limits of settings.gameSettings, follow the selected type.
 		settings.gameType = Globals.GAME_TYPES[currentType].type;
 		settings.mapName = Globals.MAPS[currentMap].sceneName;
 		settings.port = Globals.PORT_START_RANGE;
 		settings.maxPlayers = Globals.PLAYER_COUNTS[currentMaxPlayers];
 		settings.masterServerGameName = Globals.MASTER_SERVER_GAME_NAME;
 		settings.gameSettings = new GameSettings();
+		GameTypeChangedHandler(currentType);
 		string[] mapNameList = new string[Globals.MAPS.Length];
 		for (int i = 0; i < mapNameList.Length; i ++)
 		{

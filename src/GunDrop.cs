@@ -30,10 +30,10 @@ public class GunDrop : MonoBehaviour
 		networkView.RPC("PickUp", RPCMode.Server, playerUID);
 	}
 
-	[RPC] public void PickUp (int playerUID)
+	[RPC] public void PickUp (int playerUID, NetworkMessageInfo info)
 	{
 		CharacterBase chara = NetworkController.instance.GetCharacterForUID(playerUID);
-		if (chara != null && chara.spawned)
+		if (chara != null && chara.spawned && NetworkController.instance.IsPlayerUID(info.sender, playerUID))
 		{
 			chara.gunManager.PickUpGun(gun.name);
 			networkView.RPC("RemoveDrop", RPCMode.All);

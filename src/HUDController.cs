@@ -427,6 +427,7 @@ public class HUDController : MonoBehaviour {
 				else{
 					Vector3 p = NetworkClientController.instance.cameraController.GetComponent<Camera>().WorldToScreenPoint(NetworkClientController.instance.character.transform.position);
 					direction = screenPos - p;
+					direction.z = 0;
 					direction.Normalize();
 					direction = new Vector3(direction.x, 0, direction.y);
 				}
@@ -440,7 +441,11 @@ public class HUDController : MonoBehaviour {
 	}
 	
 	public void AddNewGrenadebutton(){
-		AddGrenadeButton(NetworkClientController.instance.character);
+		// Replaces the button a character spawned meanwhile got, so none is orphaned; no character, no button.
+		if(NetworkClientController.instance.character != null){
+			RemoveGrenadeButton();
+			AddGrenadeButton(NetworkClientController.instance.character);
+		}
 	}
 	
 	public void ShowInGameMenus(){
@@ -581,6 +586,11 @@ public class HUDController : MonoBehaviour {
 			}
 			
 			chatting = false;
+			
+			// A cancelled or empty message is not sent.
+			if(keyboard.wasCanceled || keyboard.text == ""){
+				yield break;
+			}
 			
 			// Team games send chat to the local team only.
 			if(GameController.instance.teamGame){

@@ -37,6 +37,7 @@ public class HUDGrenadeButton : MonoBehaviour {
 		}
 		if(ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE || ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE_OFF){
 			if(dragging){
+				dragging = false;
 				if(throwDelegate != null){
 					throwDelegate(ptr.devicePos, false);
 				}

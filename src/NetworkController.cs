@@ -322,6 +322,13 @@ public class NetworkController : MonoBehaviour
 		return null;
 	}
 	
+	//a uid's RPCs are taken only from the player it belongs to (bots belong to the server)
+	public bool IsPlayerUID(NetworkPlayer player, int uid)
+	{
+		PlayerInfo info = GetInfoForUID(uid);
+		return info != null && info.player == player;
+	}
+	
 	[RPC] public void SendUpdatedPlayerInfo(string playerName, NetworkMessageInfo info)
 	{
 		UpdatePlayerInfo(playerName, info.sender);
@@ -436,7 +443,10 @@ public class NetworkController : MonoBehaviour
 	
 	[RPC] public void RequestSpawn(int playerUID, string serializedParams, NetworkMessageInfo rpcInfo)
 	{
-		ReceiveRequestSpawn(playerUID, serializedParams);
+		if (IsPlayerUID(rpcInfo.sender, playerUID))
+		{
+			ReceiveRequestSpawn(playerUID, serializedParams);
+		}
 	}
 	
 	public void ReceiveRequestSpawn(int playerUID, string serializedParams)
@@ -663,7 +673,10 @@ public class NetworkController : MonoBehaviour
 	
 	[RPC] public void SendClientInputReload(int playerUID, NetworkMessageInfo info)
 	{
-		ReceiveClientInputReload(playerUID);
+		if (IsPlayerUID(info.sender, playerUID))
+		{
+			ReceiveClientInputReload(playerUID);
+		}
 	}
 	
 	public void ReceiveClientInputReload(int playerUID)
@@ -688,7 +701,10 @@ public class NetworkController : MonoBehaviour
 	
 	[RPC] public void SendClientInputSwitchWeapons(int weaponIndex, int playerUID, NetworkMessageInfo info)
 	{
-		ReceiveClientInputSwitchWeapons(weaponIndex, playerUID);
+		if (IsPlayerUID(info.sender, playerUID))
+		{
+			ReceiveClientInputSwitchWeapons(weaponIndex, playerUID);
+		}
 	}
 	
 	public void ReceiveClientInputSwitchWeapons(int weaponIndex, int playerUID)

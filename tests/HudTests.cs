@@ -94,6 +94,10 @@ public class HudTests : GameTest
 		Me.aimer.currentAimDireciton = new Vector3(0, 0, -2);
 		Do("tap grenadeDragButton");
 		Assert.Equal(new Vector3(0, 0, -Me.shooter.grenadeSpeed), Thrown().velocity);
+		Do("wait 0.6");
+		Me.aimer.currentAimDireciton = new Vector3(1, 0, 0);
+		Do("release grenadeDragButton 600 400");
+		Assert.Equal(new Vector3(Me.shooter.grenadeSpeed, 0, 0), Thrown().velocity);
 	}
 
 	[Fact]
@@ -110,6 +114,8 @@ public class HudTests : GameTest
 		Me.transform.position = new Vector3(17, 0, 20);
 		Do("touch 0 Began 180 120", "touch 0 Moved 230 120", "wait 0.4", "touch 0 Ended 230 120");
 		Assert.Equal("AK47", Find<PickUpButton>("pickUp").gunImage.GetComponentsInChildren<SpriteText>()[0].Text);
+		Network.Deliver(drop.networkView, Network.Connect(), "PickUp", NetworkClientController.uid);
+		Assert.Equal("MAC10", Me.gunManager.guns[0].name);
 		Do("tap pickUpButton", "wait 0.1");
 		Assert.Equal("AK47", Me.gunManager.guns[0].name);
 		Assert.Contains("weaponButtonLabel: AK47", Show());

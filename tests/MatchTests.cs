@@ -83,6 +83,11 @@ public class MatchTests : GameTest
 		Assert.Equal(1, Me.gunManager.currentGun);
 		Assert.Contains("weaponButtonLabel: BERETTA 92", Show());
 		Assert.Contains("currentAmmo: 55", Show());
+		NetworkPlayer other = Join().owner;
+		Network.Deliver(Net.networkView, other, "SendClientInputReload", NetworkClientController.uid);
+		Network.Deliver(Net.networkView, other, "SendClientInputSwitchWeapons", 0, NetworkClientController.uid);
+		Assert.Equal(1, Me.gunManager.currentGun);
+		Assert.Contains("currentAmmo: 55", Show());
 		Do("tap reloadButton");
 		Assert.Contains("currentAmmo: 60", Show());
 		Assert.Contains("totalAmmo: 175", Show());
@@ -105,6 +110,7 @@ public class MatchTests : GameTest
 		Assert.True(Net.GetCharacterForUID(botUID).spawned);
 
 		Net.KillPlayer(NetworkClientController.uid);
+		Network.Deliver(Net.networkView, Network.Connect(), "RequestSpawn", NetworkClientController.uid, NetworkClientController.instance.lastParams.Serialize());
 		Assert.False(Me.spawned);
 		Assert.Equal(Net.disabledCharacterPosition, Me.transform.position);
 		Assert.Contains("spawnTitle: YOU DIED", Show());

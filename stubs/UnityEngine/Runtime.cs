@@ -260,6 +260,7 @@ namespace UnityEngine
 	{
 		public static iPhoneKeyboard current;
 		public bool active = true;
+		public bool wasCanceled;
 		public string text = "";
 
 		public static iPhoneKeyboard Open(string text)
