@@ -83,7 +83,7 @@ public class MatchTests : GameTest
 		Assert.Equal(1, Me.gunManager.currentGun);
 		Assert.Contains("weaponButtonLabel: BERETTA 92", Show());
 		Assert.Contains("currentAmmo: 55", Show());
-		NetworkPlayer other = Join().owner;
+		NetworkPlayer other = Network.Connect();
 		Network.Deliver(Net.networkView, other, "SendClientInputReload", NetworkClientController.uid);
 		Network.Deliver(Net.networkView, other, "SendClientInputSwitchWeapons", 0, NetworkClientController.uid);
 		Assert.Equal(1, Me.gunManager.currentGun);
