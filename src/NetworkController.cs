@@ -576,14 +576,14 @@ public class NetworkController : MonoBehaviour
 	
 	public void AddSpawnedCharacter(CharacterBase character)
 	{
-		networkedObjects.Add((DynamicNetworkObject)character);
+		networkedObjects.Add(character);
 		spawnedCharacters.Add(character);
 	}
 	
 	public void RemoveSpawnedCharacter(CharacterBase character)
 	{
 		spawnedCharacters.Remove(character);
-		networkedObjects.Remove((DynamicNetworkObject)character);
+		networkedObjects.Remove(character);
 	}
 	
 	public void SendGameEvent(GameEvent gameEvent)
